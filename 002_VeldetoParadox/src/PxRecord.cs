@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace Veldeto.Paradox
+{
+    class PxRecord : List<object>
+    {
+    }
+}
