@@ -1,6 +1,4 @@
 using log4net.Core;
-using SundayWorship.Core;
-using SundayWorship.Core.Utilities;
 using SundayWorship.Import;
 using SundayWorship.TextContent;
 using System;

@@ -53,7 +53,7 @@ namespace SundayWorship.Import
             using (FileStream sourceStream = new FileStream(path, FileMode.Open, FileAccess.Read))
             using (var reader = new RtfReader(sourceStream))
             {
-                RtfGraph graph = reader.ReadGraph();  
+                RtfDocument graph = reader.ReadGraph();  
                 foreach (RtfSection section in graph.Sections)
                 {
                     foreach (RtfPage page in section.Pages)

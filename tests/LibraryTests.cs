@@ -1,0 +1,72 @@
+using System.Data;
+using System.IO;
+using System.Linq;
+using Veldeto.Paradox;
+using Veldeto.RTF;
+using Xunit;
+
+namespace SundayWorship.Tests
+{
+    public class RtfReaderTests
+    {
+        private static RtfDocument Read(string rtf)
+        {
+            using (var reader = new RtfReader(rtf))
+                return reader.ReadGraph();
+        }
+
+        [Fact]
+        public void PageStartsANewPageAndParStartsANewParagraph()
+        {
+            var doc = Read(@"{\rtf1 one\par two\page three}");
+
+            var pages = doc.Sections.Single().Pages;
+            Assert.Equal(2, pages.Count);
+            Assert.Equal(new[] { "one", "two" }, pages[0].Paragraphs.Select(p => p.PlainText));
+            Assert.Equal("three", pages[1].Paragraphs.Single().PlainText);
+        }
+
+        [Fact]
+        public void HexAndUnicodeEscapesGiveTheirCharactersAndTheUnicodeFallbackIsSkipped()
+        {
+            var doc = Read(@"{\rtf1\ansi{\fonttbl{\f0\fcharset0 Arial;}}\f0 caf\'e9 \u8364?5}");
+
+            Assert.Equal("café €5", doc.PlainText);
+        }
+
+        [Fact]
+        public void NestedGroupsKeepTheirTextAndSkippedDestinationsDropIt()
+        {
+            var doc = Read(@"{\rtf1 a{\b b{\i c}}{\*\unknown hidden}{\title Title}d}");
+
+            Assert.Equal("abcd", doc.PlainText);
+        }
+
+        [Fact]
+        public void AnUnclosedGroupThrows()
+        {
+            var ex = Assert.Throws<RtfException>(() => Read(@"{\rtf1 abc"));
+            Assert.Equal(RtfStatus.UnmatchedBrace, ex.Status);
+        }
+    }
+
+    public class ParadoxDbTests
+    {
+        [Fact]
+        public void AlphaFieldsAreTrimmedAndAMemoWithNoBlobIsEmpty()
+        {
+            var path = TestFiles.WriteParadoxSongs(new[] { "Title", "", "C", "" });
+
+            DataTable table = new ParadoxDb(path).Read().Tables["Songs"];
+
+            Assert.Equal(new[] { "Title", "Author", "Copyright", "Words" }, table.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+            Assert.Equal(new object[] { "Title", "", "C", "" }, table.Rows[0].ItemArray);
+        }
+
+        [Fact]
+        public void AMissingFileThrows()
+        {
+            Assert.Throws<FileNotFoundException>(() => new ParadoxDb(Path.Combine(TestFiles.NewFolder(), "Songs.DB")).Read());
+        }
+    }
+}
