@@ -21,6 +21,22 @@ namespace SundayWorship.WindowsUI.CustomControls
         }
 
         /// <summary>
+        /// Form specific values saved after the bounds; derived forms that save any override this.
+        /// </summary>
+        protected virtual int[] GetAdditionalFormParams()
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Receives the values GetAdditionalFormParams saved, in the same order.
+        /// </summary>
+        protected virtual void SetAdditionalFormParams(int[] values)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
         /// Bounds are saved even if a handler cancels the close, because the save runs after the
         /// base call regardless of e.Cancel.
         /// </summary>

@@ -13,7 +13,7 @@ namespace SundayWorship.WindowsUI.CustomControls
         public SongImporterMenuItem(ISongImporter importer)
         {
             SongImporter = importer;
-            Text = importer.DisplayName;
+            Text = importer.DisplayName.Replace("&", "&&");
         }
 
         public ISongImporter SongImporter { get; private set; }
