@@ -31,11 +31,13 @@ namespace SundayWorship.WindowsUI.Schedules
 		{
 			base.OnLoad(e);
 			DataContextChanged += OnDataContextChanged;
-			// Routed through the Go Live button so a double-click takes the same ItemClicked path
-			// as the button and does nothing while that button is disabled.
+			// Routed through the Go Live button's ItemClicked path, so a double-click does what the
+			// button does and nothing while that button is disabled. (PerformClick would raise only
+			// the button's Click under Mono, not the tool strip's ItemClicked.)
 			m_scheduleList.DoubleClick += (s, dcArgs) =>
 				{
-				    m_scheduleGoLiveBtn.PerformClick();
+				    if (m_scheduleGoLiveBtn.Enabled)
+				        OnScheduleButtonClicked(m_scheduleToolStrip, new ToolStripItemClickedEventArgs(m_scheduleGoLiveBtn));
 				};
 		}
 		#region DataContext changed event

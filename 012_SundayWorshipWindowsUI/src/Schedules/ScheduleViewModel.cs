@@ -84,7 +84,7 @@ namespace SundayWorship.WindowsUI.Schedules {
             // The schedule list and the binding source must stay in the same order, because one
             // selected index is used for both.
             m_schedule.Items.Add(item);
-            Items.Add(item);
+            Items.List.Add(item);
             SaveEnabled = true;
             // Selecting the new last item also makes it the preview item.
             SelectedIndex = Items.Count - 1;
@@ -123,7 +123,7 @@ namespace SundayWorship.WindowsUI.Schedules {
             m_schedule.Items.RemoveAt(indx);
             m_schedule.Items.Insert(indx - 1, item);
             Items.RemoveAt(indx);
-            Items.Insert(indx - 1, item);
+            Items.List.Insert(indx - 1, item);
             SelectedIndex = indx - 1;
             SaveEnabled = true;
         }
@@ -150,7 +150,7 @@ namespace SundayWorship.WindowsUI.Schedules {
             Items.RemoveAt(indx);
 
             // add it at the new location
-            Items.Insert(indx + 1, item);
+            Items.List.Insert(indx + 1, item);
             SelectedIndex = indx + 1;
             SaveEnabled = true;
         }
