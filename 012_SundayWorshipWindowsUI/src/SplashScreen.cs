@@ -30,7 +30,7 @@ namespace SundayWorship.WindowsUI
             viewModel.PropertyChanged += (s, e) =>
             {
                 m_progressLabel.Text = viewModel.ProgressMessage;
-                m_progressLabel.Refresh();
+                Refresh();
             };
         }
     }
