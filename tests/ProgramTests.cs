@@ -156,7 +156,7 @@ namespace SundayWorship.Tests
             manager.LoadSchedule(path);
             Assert.Equal(path, manager.CurrentSchedule.Title);
             Assert.Equal("Evening", manager.CurrentSchedule.GetPrintableTitle());
-            Assert.Equal(1, manager.CurrentSchedule.Items.Count);
+            Assert.Single(manager.CurrentSchedule.Items);
             Assert.Equal(-1, manager.CurrentSchedule.SelectedIndex);
 
             var slideshow = NewSlideshow();
