@@ -181,7 +181,7 @@ namespace SundayWorship.WindowsUI
         /// </summary>
         private List<ISong> ChooseSongsToExport(string exporterName)
         {
-            using (var dialog = new Form { Text = exporterName, Size = new Size(500, 450), StartPosition = FormStartPosition.CenterParent })
+            using (var dialog = new Form { Text = exporterName })
             {
                 var comparer = new ExportListViewItemComparer();
                 var list = new ListView { Dock = DockStyle.Fill, View = View.Details, CheckBoxes = true, FullRowSelect = true, ListViewItemSorter = comparer };
