@@ -126,7 +126,7 @@ namespace SundayWorship.WindowsUI
             foreach (Song song in importer.Songs)
                 SundayWorshipSystem.SongDatabase.AddSong(song);
             SundayWorshipSystem.SongDatabase.SaveSongsDatabase();
-            m_statusLabel.Text = string.Format(Resources.SongsImportedText, importer.Songs.Count, importer.DisplayName);
+            m_statusLabel.Text = string.Format(Resources.SongsImportedText, importer.Songs.Count, importer.DisplayName.Replace("&", "&&"));
         }
 
         internal void ExportSongs(ISongExporter exporter, List<ISong> songs, string path)
