@@ -1,6 +1,8 @@
 using System;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using DirectShowLib;
 using SundayWorship.DirectX;
 using Xunit;
 
@@ -18,6 +20,8 @@ namespace SundayWorship.Tests
                 player.PlayVideo();
                 Assert.Equal(PlayState.Running, player.CurrentState);
                 Assert.False(player.IsAudioOnly);
+                player.CurrentVolume = 50;
+                Assert.Equal(50, player.CurrentVolume);
 
                 player.PauseClip();
                 Assert.Equal(PlayState.Paused, player.CurrentState);
@@ -30,8 +34,11 @@ namespace SundayWorship.Tests
                 Assert.Equal(PlayState.Stopped, player.CurrentState);
                 Assert.Equal(TimeSpan.Zero, player.Position);
 
+                var window = (IVideoWindow)typeof(VideoPlayer).GetField("m_graphBuilder", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(player);
                 player.CloseClip();
                 Assert.Equal(PlayState.Init, player.CurrentState);
+                window.get_Visible(out OABool visible);
+                Assert.Equal(OABool.False, visible);
             }
         }
 

@@ -85,6 +85,9 @@ namespace SundayWorship.Tests
             AssertSong(importer.Songs[0], "Amazing Grace", "John Newton", "Public Domain");
             Assert.Equal("Amazing grace" + NL + NL + "[chorus]" + NL + "How sweet" + NL, importer.Songs[0].Lyrics);
             Assert.Equal("No markers", importer.Songs[1].Lyrics);
+
+            importer.Import(new[] { TestFiles.Write("empty.xml", "<EasiSlides></EasiSlides>") });
+            Assert.Empty(importer.Songs);
         }
 
         [Fact]
@@ -123,6 +126,9 @@ namespace SundayWorship.Tests
                 Assert.Equal("123", song.CustomProperties.Single(p => p.Name == "SongbookNumber").Value);
                 Assert.Equal(string.Join(NL, "<verse2>", "Two", "", "<verse1>", "One"), importer.Songs[1].Lyrics);
             }
+            var twoChoruses = new SongProFileImporter();
+            twoChoruses.Import(TestFiles.Write("two.txt", "#T\nTwo\n#C\nOne\n#C\nTwo\n#E\n"));
+            Assert.Equal(string.Join(NL, "<chorus>", "One", "", "<chorus>", "Two"), twoChoruses.Songs.Single().Lyrics);
             Assert.True(SundayWorshipSystem.SongDatabase.CustomPropertyExists("Songbook"));
             Assert.True(SundayWorshipSystem.SongDatabase.CustomPropertyExists("SongbookNumber"));
         }
@@ -153,17 +159,19 @@ namespace SundayWorship.Tests
         {
             var path = TestFiles.Write("sof2words.rtf",
                 @"{\rtf1 123 Graham Kendrick\par Copyright 1986 Thankyou Music\par\par " +
-                @"Shine, Jesus, shine\par Lord, the light of your love\page 124 A. Writer\par\par (Men) Jesus is Lord\par He is}");
+                @"Shine, Jesus, shine\par Lord, the light of your love\page 124 A. Writer\par\par (Men) Jesus is Lord\par He is" +
+                @"\page 125 B. Writer\par Copyright 2000}");
 
             var importer = new SoF2Importer();
             importer.Import(path);
 
-            Assert.Equal(2, importer.Songs.Count);
+            Assert.Equal(3, importer.Songs.Count);
             var song = (Song)importer.Songs[0];
             AssertSong(song, "Shine, Jesus, shine", "Graham Kendrick", "Copyright 1986 Thankyou Music");
             Assert.Equal("123", song.CustomProperties.Single(p => p.Name == "SongBookNumber").Value);
             Assert.Equal("Shine, Jesus, shine" + NL + "Lord, the light of your love" + NL, song.Lyrics);
             AssertSong(importer.Songs[1], "Jesus is Lord", "A. Writer", "");
+            Assert.Equal("", importer.Songs[2].Lyrics);
         }
 
         [Fact]

@@ -64,6 +64,18 @@ namespace SundayWorship.Tests
         }
 
         [Fact]
+        public void FormattedMemosInTwoKBBlocksReadEachRowsOwnSubAllocatedBlob()
+        {
+            var path = TestFiles.WriteParadoxSongs(2, 0x0e, true,
+                new[] { "One", "A", "C", "First words" }, new[] { "Two", "B", "C", "Second words" });
+
+            DataTable table = new ParadoxDb(path).Read().Tables["Songs"];
+
+            Assert.Equal(new[] { "One", "Two" }, table.Rows.Cast<DataRow>().Select(r => r["Title"]));
+            Assert.Equal(new[] { "First words", "Second words" }, table.Rows.Cast<DataRow>().Select(r => r["Words"]));
+        }
+
+        [Fact]
         public void AMissingFileThrows()
         {
             Assert.Throws<FileNotFoundException>(() => new ParadoxDb(Path.Combine(TestFiles.NewFolder(), "Songs.DB")).Read());

@@ -29,7 +29,7 @@ namespace Veldeto.Paradox
 
             m_dataBlocks = new List<PxDataBlock>();
 
-            using (FileStream fs = new FileStream(DatabaseFile, FileMode.Open, FileAccess.Read, FileShare.Read))
+            using (FileStream fs = new FileStream(DatabaseFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 long itemIndex = fs.Seek(m_header.HeaderSize, SeekOrigin.Begin);
 
@@ -38,7 +38,7 @@ namespace Veldeto.Paradox
                     var dataBlock = PxDataBlock.Read(fs, this, m_header);
                     m_dataBlocks.Add(dataBlock);
                     i += dataBlock.NumRecords;
-                    itemIndex = fs.Seek(itemIndex + 4096, SeekOrigin.Begin);
+                    itemIndex = fs.Seek(itemIndex + m_header.MaxTableSize * 1024, SeekOrigin.Begin);
                 }
 
             }

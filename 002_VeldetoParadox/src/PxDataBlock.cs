@@ -41,7 +41,7 @@ namespace Veldeto.Paradox
                 stream.Seek(blockStartPosition + header.RecordSize, SeekOrigin.Begin);
             }
 
-            stream.Seek(startPosition + blockDataSize, SeekOrigin.Current);
+            stream.Seek(startPosition + blockDataSize, SeekOrigin.Begin);
 
             return block;
         }
@@ -58,6 +58,7 @@ namespace Veldeto.Paradox
                         fieldValues.Add(Encoding.ASCII.GetString(aBytes).Trim('\0'));
                         break;
                     case PxFieldType.MemoBlob:
+                    case PxFieldType.FormattedMemoBlob:
                         // Contains null characters, make sure to skip past them.
                         // All memo fields are 10 bytes long in the record, and contain a pointer to the data.
                         int bytesToRead = info.FieldSize - 10;

@@ -66,7 +66,7 @@ namespace Veldeto.Paradox
 
         public static PxHeader LoadHeader(string filename)
         {
-            using (FileStream stream = new FileStream(filename, FileMode.Open))
+            using (FileStream stream = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 var header = ReadFixedHeaders(stream);
                 header.ReadFieldInfo(stream);

@@ -10,7 +10,7 @@ namespace Veldeto.Paradox
             int blobOffset = offset;
             blobOffset = (int)(blobOffset & 0xFFFFFF00);   //removed the last byte, as it is something different, not part of the actual offset.
 
-            using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+            using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 stream.Seek(blobOffset, SeekOrigin.Begin);
 
@@ -43,7 +43,8 @@ namespace Veldeto.Paradox
                             pointers.Add(PxMbBlobPointer.ReadBlobPointer(stream));
                         }
 
-                        pointers.Reverse();
+                        // The offset's low byte is the index of this blob's pointer in the block.
+                        pointers = pointers.GetRange(offset & 0xFF, 1);
                         pointers.ForEach((bp) =>
                             {
                                 if (bp.DataOffsetDiv16 != 0)

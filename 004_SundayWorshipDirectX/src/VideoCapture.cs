@@ -146,6 +146,11 @@ namespace SundayWorship.DirectX
                 m_mediaControl.StopWhenReady();
             }
 
+            if (m_control != null)
+            {
+                m_control.SizeChanged -= new EventHandler(OnControlSizeChanged);
+            }
+
             CloseInterfaces();
         }
 

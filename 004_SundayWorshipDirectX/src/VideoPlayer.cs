@@ -115,9 +115,9 @@ namespace SundayWorship.DirectX
             }
 
             m_currentState = PlayState.Stopped;
-            m_isAudioOnly = true;
 
             CloseInterfaces();
+            m_isAudioOnly = true;
 
             m_filename = string.Empty;
             m_currentState = PlayState.Init;
@@ -254,7 +254,8 @@ namespace SundayWorship.DirectX
         {
             get
             {
-                return ((1000 - (m_currentVolume * (-1))) / 1000);
+                // The inverse of the setter's mapping; silence reads as 0.
+                return m_currentVolume == VolumeSilence ? 0 : (int)Math.Round(Math.Pow(10, (m_currentVolume - VolumeSilence) / 5000.0));
             }
             set
             {

@@ -59,9 +59,10 @@ namespace SundayWorship.Importers.EasiSlides
 
 		private void DoImport(string path)
 		{
-			// Null means the file is missing or could not be read, so such a path adds no songs.
+			// Null means the file is missing or could not be read, so such a path adds no songs, as
+			// does a file with no Item elements.
 			var db = EasiSlidesSongDB.Deserialise(path);
-			if (db != null)
+			if (db != null && db.Songs != null)
 			{
 				foreach (var song in db.Songs)
 				{
@@ -313,7 +314,7 @@ namespace SundayWorship.Importers.EasiSlides
 				try
 				{
 					var serialiser = new XmlSerializer(typeof(EasiSlidesSongDB));
-					using (var stream = File.Open(dbFilename, FileMode.Open))
+					using (var stream = File.Open(dbFilename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
 					{
 						// DTDs are skipped and no resolver is set, so no external entity or schema
 						// is fetched while reading.

@@ -63,7 +63,7 @@ namespace SundayWorship.Importers.SongPro
 
 
             //  Open the file and read it through line by line
-            using (StreamReader reader = new StreamReader(path, Encoding.UTF7))
+            using (StreamReader reader = new StreamReader(path, Encoding.GetEncoding("iso-8859-1")))
             {
                 //  Start with the first line
                 string line = null;
@@ -352,9 +352,9 @@ namespace SundayWorship.Importers.SongPro
                 if (m_currPart != null)
                 {
                     OrderedParts.Add(m_currPart);
-                    // Dictionary.Add throws if the same tag occurs twice in one song, such as two
-                    // "#C" sections.
-                    MappedParts.Add(m_currPart.Tag, m_currPart);
+                    // The same tag may occur twice in one song, such as two "#C" sections; the
+                    // order string then names the last of them.
+                    MappedParts[m_currPart.Tag] = m_currPart;
                 }
 
                 m_currPart = null;

@@ -191,7 +191,7 @@ namespace SundayWorship.Importers.SongSelect
         private static void ValidateHeaderLine(StreamReader reader, string param, string expectedValue, string exceptionText)
         {
             var line = reader.ReadLine();
-            var kvp = line.Split('=');
+            var kvp = (line ?? string.Empty).Split('=');
             // The key and the value are compared case-sensitively and without trimming.
             if (kvp.Length != 2
                 || kvp[0] != param

@@ -105,7 +105,7 @@ namespace SundayWorship.Import
         {
             ReadBlankLines(enumerator);
             //read lines until blank one
-            while (IsLyricLine(enumerator.Current.PlainText))
+            while (enumerator.Current != null && IsLyricLine(enumerator.Current.PlainText))
             {
                 //FormatLine
                 var line = enumerator.Current.PlainText;
@@ -261,7 +261,7 @@ namespace SundayWorship.Import
 
         private static void ReadBlankLines(IEnumerator<RtfParagraph> enumerator)
         {
-            while (string.IsNullOrEmpty(enumerator.Current.PlainText))
+            while (string.IsNullOrEmpty(enumerator.Current?.PlainText))
             {
                 if (!enumerator.MoveNext()) return;
             }
@@ -292,7 +292,7 @@ namespace SundayWorship.Import
             // Jesus is Lord" gives "Jesus is Lord".
             if (line[0] == '(')
             {
-                start = line.LastIndexOf(")") + 1;
+                start = line.IndexOf(")") + 1;
                 while (start < line.Length)
                 {
                     if (char.IsUpper(line[start])) break;
