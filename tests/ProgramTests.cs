@@ -129,14 +129,17 @@ namespace SundayWorship.Tests
 
             schedule.SelectedIndex = 1;
             schedule.MoveSelectedItemDown();
+            Assert.False(schedule.Items.IsBindingSuspended);
             Assert.Equal(new IContentItem[] { other, video, slideshow }, schedule.Items.Cast<IContentItem>());
             Assert.Same(slideshow, schedule.SelectedItem);
             Assert.True(schedule.ItemHasProperties);
 
             schedule.DeleteSelectedItem();
             Assert.Equal(new IContentItem[] { other, video }, schedule.Items.Cast<IContentItem>());
-            Assert.Null(schedule.SelectedItem);
+            Assert.Same(video, schedule.SelectedItem);
             Assert.Equal("\r\n\r\n1 - other.mp4\r\n\r\n2 - clip.avi\r\n".Replace("\r\n", Environment.NewLine), schedule.GetPrintableText());
+            schedule.DeleteSelectedItem();
+            Assert.Same(other, schedule.Items.Cast<IContentItem>().Single());
         }
 
         [Fact]
@@ -192,6 +195,21 @@ namespace SundayWorship.Tests
             }
         }
 
+        /// <summary>
+        /// Drag data that can be read only on the thread that takes the drop, while it lasts.
+        /// </summary>
+        private sealed class DropData : DataObject
+        {
+            private readonly Thread m_thread = Thread.CurrentThread;
+
+            public DropData(string[] files) : base(DataFormats.FileDrop, files) { }
+
+            public bool Dropping { get; set; } = true;
+
+            public override object GetData(string format) =>
+                Dropping && Thread.CurrentThread == m_thread ? base.GetData(format) : throw new InvalidOperationException("The drop is over.");
+        }
+
         [Fact]
         public void DroppedFilesBecomeScheduleItems()
         {
@@ -202,9 +220,11 @@ namespace SundayWorship.Tests
                 PumpUntil(() => control.DataContext != null);
                 var list = Find<ListBox>(control, "m_scheduleList");
                 var files = new[] { TestFiles.Write("clip.mp4", "video"), TestFiles.Write("notes.txt", ""), TestFiles.Write("talk.pptx", "slides") };
-                var drop = new DragEventArgs(new DataObject(DataFormats.FileDrop, files), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
+                var data = new DropData(files);
+                var drop = new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
 
                 typeof(ScheduleManagerControl).GetMethod("OnScheduleDragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { list, drop });
+                data.Dropping = false;
                 PumpUntil(() => control.DataContext.CurrentSchedule.Items.Count == 2);
 
                 var items = control.DataContext.CurrentSchedule.Items.Cast<IContentItem>().ToList();

@@ -190,6 +190,8 @@ namespace SundayWorship.WindowsUI
                 list.Items.AddRange(SundayWorshipSystem.SongDatabase.Songs.Select(song => (ListViewItem)new ExportListViewItem(song)).ToArray());
                 list.ColumnClick += (s, e) =>
                 {
+                    // A second click on the same column reverses the order.
+                    comparer.Ascending = e.Column != comparer.Column || !comparer.Ascending;
                     comparer.Column = e.Column;
                     list.Sort();
                 };

@@ -32,6 +32,7 @@ namespace SundayWorship.WindowsUI
                 // started under either executable name is found.
                 processes.AddRange(Process.GetProcessesByName($"{nameof(SundayWorship)}"));
                 processes.AddRange(Process.GetProcessesByName("SundayWorshipUI"));
+                processes.ForEach(process => process.Dispose());
 
                 if (processes.Count > 1)
                 {

@@ -4,7 +4,7 @@ namespace SundayWorship.WindowsUI.CustomControls
 {
 	internal sealed class ExportListViewItemComparer : IComparer
 	{
-		public bool Ascending { get; set; }
+		public bool Ascending { get; set; } = true;
 
 		public int Column { get; set; }
 
@@ -18,8 +18,7 @@ namespace SundayWorship.WindowsUI.CustomControls
 			}
 
 			int value = 0;
-			// Ascending is never read here, and any column other than 0 or 1 leaves the value at
-			// 0.
+			// Any column other than 0 or 1 leaves the value at 0.
 			switch (Column)
 			{
 				case 0:
@@ -30,7 +29,7 @@ namespace SundayWorship.WindowsUI.CustomControls
 					break;
 			}
 
-			return value;
+			return Ascending ? value : -value;
 		}
 	}
 }

@@ -32,13 +32,17 @@ namespace SundayWorship.WindowsUI.Helpers
 
             // ShowEnded may arrive off the UI thread, so the work is marshalled onto the control
             // with BeginInvoke.
-            pptShow.ShowEnded += (pptSender, pptArgs) => liveContentView.BeginInvoke(
+            // The handler removes itself, so running the same show again does not add another.
+            System.EventHandler onShowEnded = null;
+            onShowEnded = (pptSender, pptArgs) => liveContentView.BeginInvoke(
                 (MethodInvoker)(() =>
                     {
+                        pptShow.ShowEnded -= onShowEnded;
                         var projectorIsOutputting = liveContentView.Controls.Find(
                             "m_liveToProjectorButton",
                             true).Length != 0;
                     }));
+            pptShow.ShowEnded += onShowEnded;
 
             pptShow.RunShow();
         }

@@ -13,7 +13,7 @@ namespace SundayWorship.WindowsUI.Helpers
         /// </summary>
         public static void GetSlideshowSettings(Slideshow slideshow, ScheduleManagerViewModel scheduleManager)
         {
-            SlideshowOptionsDialog so = new SlideshowOptionsDialog(slideshow);
+            using SlideshowOptionsDialog so = new SlideshowOptionsDialog(slideshow);
             if (so.ShowDialog() == DialogResult.OK)
             {
                 so.UpdateSlideshow(slideshow);

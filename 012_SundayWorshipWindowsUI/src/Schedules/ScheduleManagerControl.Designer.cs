@@ -218,7 +218,7 @@ namespace SundayWorship.WindowsUI.Schedules
 			// 
 			// m_openScheduleDialog
 			// 
-			this.m_openScheduleDialog.DefaultExt = "*.sch";
+			this.m_openScheduleDialog.DefaultExt = "sch";
 			this.m_openScheduleDialog.Filter = "Sunday Worship schedules|*.sch";
 			this.m_openScheduleDialog.Title = "Open schedule";
 			// 

@@ -69,6 +69,7 @@ namespace SundayWorship.WindowsUI.Schedules
 		    m_scheduleTitleLabel.DataBindings.Clear();
             // One-way: the label shows the title and never writes it back to the schedule.
             m_scheduleTitleLabel.DataBindings.Add("Text", DataContext.CurrentSchedule, "Title", false, DataSourceUpdateMode.Never);
+			DataContext.CurrentSchedule.PropertyChanged -= OnPropertyChanged;
 			DataContext.CurrentSchedule.PropertyChanged += OnPropertyChanged;
 		}
 		#endregion
@@ -250,7 +251,7 @@ namespace SundayWorship.WindowsUI.Schedules
 					Slideshow slideshow = DataContext.CurrentSchedule.SelectedItem as Slideshow;
 					if (e.ClickedItem.Text == Resources.PropertiesText)
 					{
-						SlideshowOptionsDialog options = new SlideshowOptionsDialog(slideshow);
+						using SlideshowOptionsDialog options = new SlideshowOptionsDialog(slideshow);
 						if (options.ShowDialog() == DialogResult.OK)
 						{
 							options.UpdateSlideshow(slideshow);
@@ -267,7 +268,7 @@ namespace SundayWorship.WindowsUI.Schedules
 					PowerPointShowManager powerpoint = DataContext.CurrentSchedule.SelectedItem as PowerPointShowManager;
 					if (e.ClickedItem.Text == Resources.PropertiesText)
 					{
-						PowerPointOptionsDialog options = new PowerPointOptionsDialog(powerpoint);
+						using PowerPointOptionsDialog options = new PowerPointOptionsDialog(powerpoint);
 						if (options.ShowDialog() == DialogResult.OK)
 						{
 							options.UpdateFromControls(powerpoint);
@@ -338,8 +339,9 @@ namespace SundayWorship.WindowsUI.Schedules
         {
 		if ( sender == m_scheduleList ) {
 			// The drop is processed on a pool thread so the handler returns at once. Every change
-			// to the schedule or the UI is marshalled back with Invoke. The DragEventArgs is read
-			// from that thread after the handler has returned.
+			// to the schedule or the UI is marshalled back with Invoke. The dropped file names are
+			// copied here, while the drop is still in progress, and the pool thread reads the copy.
+			e = new DragEventArgs(new DataObject(DataFormats.FileDrop, e.Data.GetData(DataFormats.FileDrop)), e.KeyState, e.X, e.Y, e.AllowedEffect, e.Effect);
 			ThreadPool.QueueUserWorkItem(state =>
 				{
 					try
@@ -485,14 +487,14 @@ namespace SundayWorship.WindowsUI.Schedules
             if (DataContext.CurrentSchedule == null || DataContext.CurrentSchedule.Items.Count==0) {
                 return; // Nothing to print
             }
-            PrintDialog printDialog = new PrintDialog {
+            using PrintDialog printDialog = new PrintDialog {
                 AllowSelection = false,
                 AllowSomePages = false,
                 AllowPrintToFile = true,
                 ShowNetwork = true,
                 UseEXDialog = true
             };
-			PrintDocument printDocument = new PrintDocument();
+			using PrintDocument printDocument = new PrintDocument();
 			printDocument.PrintPage += new PrintPageEventHandler(OnPrintPage);
             printDialog.Document = printDocument;
             if (printDialog.ShowDialog() == DialogResult.OK) {

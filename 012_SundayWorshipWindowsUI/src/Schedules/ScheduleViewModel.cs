@@ -102,7 +102,8 @@ namespace SundayWorship.WindowsUI.Schedules {
             m_schedule.Items.RemoveAt(this.SelectedIndex);
             Items.RemoveAt(SelectedIndex);
             SaveEnabled = true;
-            AllChanged();
+            // After the last item is removed the one before it is selected.
+            SelectedIndex = Math.Min(m_selectedIndex, Items.Count - 1);
         }
 
         /// <summary>
@@ -151,6 +152,7 @@ namespace SundayWorship.WindowsUI.Schedules {
 
             // add it at the new location
             Items.List.Insert(indx + 1, item);
+            Items.ResumeBinding();
             SelectedIndex = indx + 1;
             SaveEnabled = true;
         }

@@ -33,5 +33,10 @@ namespace SundayWorship.WindowsUI.SongEditor
                 return true;
             }
         }
+
+        protected override int FindCore(PropertyDescriptor prop, object key)
+        {
+            return IndexOf(key as string);
+        }
     }
 }

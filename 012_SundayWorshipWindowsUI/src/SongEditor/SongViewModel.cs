@@ -167,7 +167,7 @@ namespace SundayWorship.WindowsUI.SongEditor
             set
             {
                 // if the user typed an invalid name, add it to the combo
-                if (!m_storeFilenamesDataSource.Contains(Path.GetFileName(value)) && (value != null))
+                if (!m_storeFilenamesDataSource.Contains(Path.GetFileName(value)) && !string.IsNullOrEmpty(value))
                 {
                     // A name not already in the store is appended, and its new index becomes the
                     // selection. Setting the selection writes the same name back through this
@@ -175,7 +175,7 @@ namespace SundayWorship.WindowsUI.SongEditor
                     SelectedSoundTrack = m_storeFilenamesDataSource.Add(Path.GetFileName(value));
                 }
                 // if the user clears the string, clear the selection
-                if (value == null)
+                if (string.IsNullOrEmpty(value))
                 {
                     // A selection of -1 disables soundtrack removal.
                     SelectedSoundTrack = -1;
