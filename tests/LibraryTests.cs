@@ -32,14 +32,34 @@ namespace SundayWorship.Tests
             var doc = Read(@"{\rtf1\ansi{\fonttbl{\f0\fcharset0 Arial;}}\f0 caf\'e9 \u8364?5}");
 
             Assert.Equal("café €5", doc.PlainText);
+            Assert.Equal("€5", Read(@"{\rtf1\ansi{\fonttbl{\f0\fcharset0 Arial;}}\f0 \u8364\'805}").PlainText);
         }
 
         [Fact]
         public void NestedGroupsKeepTheirTextAndSkippedDestinationsDropIt()
         {
-            var doc = Read(@"{\rtf1 a{\b b{\i c}}{\*\unknown hidden}{\title Title}d}");
+            var doc = Read(@"{\rtf1 a{\b b{\i c}}{\*\unknown hidden\ldblquote\par}{\title Title}d}");
 
             Assert.Equal("abcd", doc.PlainText);
+        }
+
+        [Fact]
+        public void HexDataIsDecodedInTheFontsCodePageAndAClonedColourTableGoesOnFromItsLastEntry()
+        {
+            var doc = new RtfDocument();
+            var fonts = (RtfFontTable)doc.FindDestination("fonttbl");
+            fonts.SetProperty(RtfProperties.Font, RtfPropertyType.Character, 0);
+            fonts.SetProperty(RtfProperties.FontCharset, RtfPropertyType.Character, 204);
+            doc.SetProperty(RtfProperties.Font, RtfPropertyType.Character, 0);
+            doc.SetProperty(RtfProperties.HexData, RtfPropertyType.Character, 0xE9);
+            Assert.Equal("\u0439", doc.PlainText);
+
+            var colours = new RtfColourTable(null);
+            colours.WriteChar(';');
+            var clone = (RtfColourTable)colours.Clone(null);
+            clone.SetProperty(RtfProperties.Red, RtfPropertyType.Character, 255);
+            clone.WriteChar(';');
+            Assert.Equal(255, clone.GetColour(1).Red);
         }
 
         [Fact]

@@ -102,7 +102,7 @@ namespace Veldeto.RTF
 
         /// <summary>
         /// Copies by key 0 to Count-1, which matches the table because entries are only ever added
-        /// with consecutive indexes from 0.
+        /// with consecutive indexes from 0. The clone goes on from the same entry.
         /// </summary>
         public virtual IRtfDestination Clone(IRtfDestination parent)
         {
@@ -116,6 +116,8 @@ namespace Veldeto.RTF
                     Blue = m_colourDefinitions[i].Blue
                 });
             }
+            result.m_currDefIndex = m_currDefIndex;
+            result.m_currentColourDef = m_currentColourDef == null ? null : new RtfColourDefinition { Red = m_currentColourDef.Red, Green = m_currentColourDef.Green, Blue = m_currentColourDef.Blue };
 
             return result;
         }

@@ -52,7 +52,7 @@ namespace Veldeto.RTF
             if (fontTable == null)
             {
                 // No font table was supplied, so the document starts with an empty one and
-                // GetEncoding falls back to Unicode until fonts are defined.
+                // GetEncoding falls back to ANSI until fonts are defined.
                 fontTable = new RtfFontTable(this);
             }
             else
@@ -142,12 +142,10 @@ namespace Veldeto.RTF
             {
                 StringBuilder text = new StringBuilder();
 
+                // Paragraphs across page and section boundaries are joined with CRLF too.
+                bool first = true;
                 foreach (RtfSection section in Sections)
                 {
-                    // The separator flag resets for each section, so the first paragraph of a
-                    // section is not preceded by a line break even after earlier sections.
-                    // Paragraphs across page boundaries are still joined with CRLF.
-                    bool first = true;
                     foreach (RtfPage page in section.Pages)
                     {
                         foreach (RtfParagraph para in page.Paragraphs)
@@ -286,14 +284,14 @@ namespace Veldeto.RTF
         /// <returns>The value of the property</returns>
         public override object GetProperty(RtfProperties property)
         {
-            // check the document properties
-            object val = m_documentProps.GetProperty(property);
-            // Lookup order is document, section, page, paragraph, then character block. The
-            // outermost level that has a value wins, so a document-level value hides a
-            // character-level one.
+            // check the character block first
+            object val = CurrentCharacterBlock.GetProperty(property);
+            // Lookup order is character block, paragraph, page, section, then document. The
+            // innermost level that has a value wins, so a character-level value hides a
+            // document-level one.
             if (val == null)
             {
-                val = CurrentSection.GetProperty(property);
+                val = CurrentParagraph.GetProperty(property);
             }
             if (val == null)
             {
@@ -301,11 +299,11 @@ namespace Veldeto.RTF
             }
             if (val == null)
             {
-                val = CurrentParagraph.GetProperty(property);
+                val = CurrentSection.GetProperty(property);
             }
             if (val == null)
             {
-                val = CurrentCharacterBlock.GetProperty(property);
+                val = m_documentProps.GetProperty(property);
             }
 
             return val;
@@ -368,9 +366,8 @@ namespace Veldeto.RTF
                             CurrentCharacterBlock.WriteChar('\'');
                             break;
                         case RtfProperties.HexData:
-                            // HexData is written raw here, bypassing the font-encoding conversion
-                            // done in WriteChar.
-                            CurrentCharacterBlock.WriteChar(Convert.ToChar(value));       
+                            // HexData is a byte in the current font's code page, decoded by WriteChar.
+                            WriteChar(Convert.ToChar(value));
                             break;
                         // A page break creates a new page in the current section; the new page's
                         // own first paragraph and block become current.

@@ -168,9 +168,8 @@ namespace Veldeto.RTF
                 int charset = m_fontDefinitions[font].Charset;
                 return GetEncodingForCharset(charset);
             }
-            // A font index that was never defined decodes as Unicode, which for a single byte from
-            // GetBytes(char) yields a two-byte interpretation.
-            return Encoding.Unicode;
+            // A font index that was never defined decodes as ANSI.
+            return GetEncodingForCharset(0);
         }
 
         /// <summary>

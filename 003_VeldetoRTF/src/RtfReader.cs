@@ -198,9 +198,9 @@ namespace Veldeto.RTF
                                 if (m_internalState == RtfInternalState.SkipAnsiAfterUnicode)
                             {
                                 b--;
-                                // Returns to Normal when b reaches 1 rather than 0, because the
-                                // first fallback was consumed in the Begin state.
-                                if (b <= 1)
+                                // b counts the fallback characters still to skip after the one
+                                // consumed in the Begin state.
+                                if (b <= 0)
                                 {
                                     m_internalState = RtfInternalState.Normal;
                                 }
@@ -272,6 +272,8 @@ namespace Veldeto.RTF
 
             m_destStateStack.Push(m_destState);
             m_destinationStack.Push(currDestination);             // Add a new destination ..
+            // Each group starts with the \uc count of the group around it, and \uc replaces it.
+            m_unicodeCharCountStack.Push(m_unicodeCharCountStack.Count > 0 ? m_unicodeCharCountStack.Peek() : 1);
 
             m_groupDepth++;
         }
@@ -281,8 +283,11 @@ namespace Veldeto.RTF
         {
             m_groupDepth--;
 
-            // Throws InvalidOperationException on an extra '}' because the stack is empty. This
-            // happens before the depth check in ParseRtf runs.
+            // An extra '}' finds the stack empty.
+            if (m_groupDepth < 0)
+            {
+                throw new RtfException(RtfStatus.StackUnderflow, m_charPos);
+            }
             var dest = m_destinationStack.Pop();
 
             // If we were in a group to skip, we're not anymore
@@ -354,11 +359,10 @@ namespace Veldeto.RTF
                 lParam = param;
             }
             // A single space is part of the keyword delimiter and is consumed. Any other
-            // terminator is pushed back, so the stream must be seekable.
-            if (c != ' ')
+            // terminator is pushed back, so the stream must be seekable. At end of stream c is
+            // '\0' and nothing was read.
+            if (c != ' ' && c != '\0')
             {
-                // At end of stream this steps back one byte too far, because no character was
-                // read.
                 m_stream.Seek(-1, SeekOrigin.Current);
             }
 
@@ -370,7 +374,6 @@ namespace Veldeto.RTF
         {
             if (m_internalState == RtfInternalState.Binary)
             {
-                // Decremented before the check, so \bin0 still lets one byte through as binary.
                 if (--m_binaryCount <= 0)
                 {
                     m_internalState = RtfInternalState.Normal;
@@ -481,6 +484,13 @@ namespace Veldeto.RTF
             // "\*" applies only to the keyword that immediately follows it.
             fSkipDestIfUnk = false;
 
+            // Nothing in a skipped group reaches the document; the specialised keywords check
+            // this themselves.
+            if (m_destState == RtfDestinationState.Skip && symbol.KeywordAction != RtfKeywordAction.Specialised)
+            {
+                return currDest;
+            }
+
             switch (symbol.KeywordAction)
             {
                 case RtfKeywordAction.Property:
@@ -554,7 +564,11 @@ namespace Veldeto.RTF
             switch (symbol.SpecialFunction)
             {
                 case RtfSpecialisedFunction.Binary:
-                    m_internalState = RtfInternalState.Binary;
+                    // \bin0 has no data to pass over.
+                    if (lParam > 0)
+                    {
+                        m_internalState = RtfInternalState.Binary;
+                    }
                     m_binaryCount = lParam;
                     return;
 
@@ -563,6 +577,13 @@ namespace Veldeto.RTF
                     return;
 
                 case RtfSpecialisedFunction.Hexadecimal:
+                    // A \' escape that is a fallback character of \u is skipped whole: its first
+                    // digit is read here, and its second then counts as the skipped character.
+                    if (m_internalState == RtfInternalState.BeginSkipAnsiAfterUnicode || m_internalState == RtfInternalState.SkipAnsiAfterUnicode)
+                    {
+                        GetNextChar(out _);
+                        return;
+                    }
                     m_internalState = RtfInternalState.Hexadecimal;
                     return;
 
@@ -579,6 +600,10 @@ namespace Veldeto.RTF
 
                     // This keyword indicates how many chars in the following text should be skipped if non ANSI.
                     m_internalState = RtfInternalState.Normal;
+                    if (m_unicodeCharCountStack.Count > 0)
+                    {
+                        m_unicodeCharCountStack.Pop();
+                    }
                     m_unicodeCharCountStack.Push(keyword.Parameter.Value);
 
                     break;
