@@ -484,9 +484,10 @@ namespace Veldeto.RTF
             // "\*" applies only to the keyword that immediately follows it.
             fSkipDestIfUnk = false;
 
-            // Nothing in a skipped group reaches the document; the specialised keywords check
-            // this themselves.
-            if (m_destState == RtfDestinationState.Skip && symbol.KeywordAction != RtfKeywordAction.Specialised)
+            // Property and character keywords in a skipped group write nothing; destination and
+            // specialised keywords check this themselves.
+            if (m_destState == RtfDestinationState.Skip &&
+                (symbol.KeywordAction == RtfKeywordAction.Property || symbol.KeywordAction == RtfKeywordAction.Character))
             {
                 return currDest;
             }
