@@ -36,13 +36,13 @@ namespace SundayWorship.Importers.EasyWorship
 		private void DoImport(string path)
 		{
 			// Each call opens the file again. Reading it pulls all of its tables into a DataSet.
-			DataSet DbData = new ParadoxDb(path).Read();
+			DataSet dbData = new ParadoxDb(path).Read();
 
 			// A file with no Songs table gives no songs and raises no error.
-			if (!DbData.Tables.Contains("Songs"))
+			if (!dbData.Tables.Contains("Songs"))
 				return;
 
-			foreach (DataRow r in DbData.Tables["Songs"].Rows)
+			foreach (DataRow r in dbData.Tables["Songs"].Rows)
 			{
 				// Columns that are missing or not strings come through as null.
 				Song song = new Song(

@@ -262,7 +262,7 @@ namespace SundayWorship.Importers.SongPro
 
         private string BuildLyricsForSong(SongLyricsBuilder lyricBuilder)
         {
-            StringBuilder lyricBuilderHndl = new StringBuilder();
+            StringBuilder lyrics = new StringBuilder();
 
             //  This song didn't have an explicit order specified, so we just
             //  do it as it was ordered when initially added
@@ -270,7 +270,7 @@ namespace SundayWorship.Importers.SongPro
             {
                 foreach (SongLyricPart part in lyricBuilder.OrderedParts)
                 {
-                    BuildLyricPart(lyricBuilderHndl, part, false);
+                    BuildLyricPart(lyrics, part, false);
                 }
             }
             else
@@ -293,14 +293,14 @@ namespace SundayWorship.Importers.SongPro
                             // its heading the second time, not its lines repeated.
                             bool titleOnly = lyricBuilder.Order.Substring(0, i).Contains(tag);
 
-                            BuildLyricPart(lyricBuilderHndl, part, titleOnly);
+                            BuildLyricPart(lyrics, part, titleOnly);
                         }
                     }
                 }
             }
 
             // Trim removes the trailing line break left by the last AppendLine.
-            return lyricBuilderHndl.ToString().Trim();
+            return lyrics.ToString().Trim();
         }
 
         /// <summary>

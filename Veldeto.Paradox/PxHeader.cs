@@ -105,101 +105,101 @@ namespace Veldeto.Paradox
 
         private static PxHeader ReadFixedHeaders(FileStream stream)
         {
-            PxHeader x = new PxHeader();
+            PxHeader header = new PxHeader();
 
-            x.RecordSize = stream.ReadShort();
-            x.HeaderSize = stream.ReadShort();
-            x.FileType = (PxFileType)stream.ReadByte();
-            x.MaxTableSize = stream.ReadByte();
-            x.NumRecords = stream.ReadInt();
+            header.RecordSize = stream.ReadShort();
+            header.HeaderSize = stream.ReadShort();
+            header.FileType = (PxFileType)stream.ReadByte();
+            header.MaxTableSize = stream.ReadByte();
+            header.NumRecords = stream.ReadInt();
 
-            x.NextBlock = stream.ReadUShort();
-            x.FileBlocks = stream.ReadUShort();
-            x.FirstBlock = stream.ReadUShort();
-            x.LastBlock = stream.ReadUShort();
+            header.NextBlock = stream.ReadUShort();
+            header.FileBlocks = stream.ReadUShort();
+            header.FirstBlock = stream.ReadUShort();
+            header.LastBlock = stream.ReadUShort();
 
-            x.Unknown1 = stream.ReadUShort();
+            header.Unknown1 = stream.ReadUShort();
 
-            x.ModifiedFlags1 = (byte)stream.ReadByte();
-            x.IndexFieldNumber = (byte)stream.ReadByte();
+            header.ModifiedFlags1 = (byte)stream.ReadByte();
+            header.IndexFieldNumber = (byte)stream.ReadByte();
 
-            x.PrimaryIndexWorkspace = stream.ReadInt();
-            x.UnknownPtr1 = stream.ReadInt();
+            header.PrimaryIndexWorkspace = stream.ReadInt();
+            header.UnknownPtr1 = stream.ReadInt();
 
             stream.ReadBytes(3);
 
-            x.NumFields = stream.ReadShort();
-            x.PrimaryKeyFields = stream.ReadShort();
+            header.NumFields = stream.ReadShort();
+            header.PrimaryKeyFields = stream.ReadShort();
 
-            x.Encryption1 = stream.ReadInt();
-            x.SortOrder = (byte)stream.ReadByte();
-            x.ModifiedFlags2 = (byte)stream.ReadByte();
+            header.Encryption1 = stream.ReadInt();
+            header.SortOrder = (byte)stream.ReadByte();
+            header.ModifiedFlags2 = (byte)stream.ReadByte();
 
             stream.ReadBytes(2);
 
-            x.ChangeCount1 = (byte)stream.ReadByte();
-            x.ChangeCount2 = (byte)stream.ReadByte();
+            header.ChangeCount1 = (byte)stream.ReadByte();
+            header.ChangeCount2 = (byte)stream.ReadByte();
 
             // newer table types use this instead of ChangeCount1 and ChangeCount2
             stream.ReadByte();
             stream.ReadInt();
 
-            x.FieldInfoPtr = stream.ReadInt();
-            x.WriteProtected = stream.ReadByte() == 1;
-            x.FileVersionId = (byte)stream.ReadByte();
+            header.FieldInfoPtr = stream.ReadInt();
+            header.WriteProtected = stream.ReadByte() == 1;
+            header.FileVersionId = (byte)stream.ReadByte();
 
-            x.MaxBlocks = stream.ReadUShort();
+            header.MaxBlocks = stream.ReadUShort();
 
             //unused byte
             stream.ReadByte();
 
             // Used for aux password security and ref integrity
-            x.NumAuxPasswords = (byte)stream.ReadByte();
+            header.NumAuxPasswords = (byte)stream.ReadByte();
 
             // 2 unknown bytes
             stream.ReadBytes(2);
 
-            x.CryptInfoStartPtr = stream.ReadInt();
-            x.CryptInfoEndPtr = stream.ReadInt();
+            header.CryptInfoStartPtr = stream.ReadInt();
+            header.CryptInfoEndPtr = stream.ReadInt();
 
             // One Unknown byte
             stream.ReadByte();
 
-            x.AutoIncrement = stream.ReadInt();
+            header.AutoIncrement = stream.ReadInt();
 
             // Two unknown byte
             stream.ReadBytes(2);
 
-            x.IndexUpdateRequired = stream.ReadByte() != 0;
+            header.IndexUpdateRequired = stream.ReadByte() != 0;
 
             // 5 Unknown bytes
             stream.ReadBytes(5);
 
-            x.RefIntegrity = (byte)stream.ReadByte();
+            header.RefIntegrity = (byte)stream.ReadByte();
 
             // 2 Unknown bytes
             stream.ReadBytes(2);
 
-            if (x.FileVersionId >= 5)
+            if (header.FileVersionId >= 5)
             {
-                x.FileVersionId = stream.ReadShort();
+                header.FileVersionId = stream.ReadShort();
 
                 //unknown 
                 stream.ReadShort();
 
-                x.Encryption2 = stream.ReadInt();
-                x.FileUpdateTime = stream.ReadInt();
+                header.Encryption2 = stream.ReadInt();
+                header.FileUpdateTime = stream.ReadInt();
 
-                x.HiFieldID = stream.ReadShort();
-                x.HiFieldIDinfo = stream.ReadShort();
-                x.SometimesNumFields = stream.ReadShort();
-                x.DosGlobalCodePage = stream.ReadShort();
+                header.HiFieldID = stream.ReadShort();
+                header.HiFieldIDinfo = stream.ReadShort();
+                header.SometimesNumFields = stream.ReadShort();
+                header.DosGlobalCodePage = stream.ReadShort();
 
                 stream.ReadBytes(4);
-                x.ChangeCount4 = stream.ReadShort();
+                header.ChangeCount4 = stream.ReadShort();
                 stream.ReadBytes(6);
             }
-            return x;
+            return header;
         }
 
         private void ReadFieldInfo(FileStream stream)

@@ -7,8 +7,7 @@ namespace Veldeto.Paradox
     {
         public static byte[] ReadBlob(string path, int offset, int length)
         {
-            int blobOffset = offset;
-            blobOffset = (int)(blobOffset & 0xFFFFFF00);   //removed the last byte, as it is something different, not part of the actual offset.
+            int blobOffset = (int)(offset & 0xFFFFFF00);   //removed the last byte, as it is something different, not part of the actual offset.
 
             using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {

@@ -72,7 +72,6 @@ namespace Veldeto.RTF
             RtfSection firstSection = new RtfSection();
             Sections.Add(firstSection);
             CurrentSection = firstSection;
-            CurrentSection = Sections[0];
             // RtfSection is expected to create its first page itself; if Pages were empty, this
             // index would throw.
             CurrentPage = CurrentSection.Pages[0];
@@ -403,9 +402,7 @@ namespace Veldeto.RTF
         /// <returns>The resulting RTF</returns>
         private string GetRtf(RtfPropertyBag start, RtfPropertyBag end)
         {
-            // The builder is never used; an empty string is returned for any range.
-            StringBuilder sb = new StringBuilder();
-
+            // An empty string is returned for any range.
             return string.Empty;
         }
     }

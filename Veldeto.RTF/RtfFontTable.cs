@@ -69,7 +69,7 @@ namespace Veldeto.RTF
                 CodePage = codePage;
                 try
                 {
-                    Encoding = Encoding.GetEncoding((int)codePage);
+                    Encoding = Encoding.GetEncoding(codePage);
                 }
                 catch (Exception e)
                 {
