@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using DirectShowLib;
+using SundayWorship.DirectX.Helpers;
 
 namespace SundayWorship.DirectX
 {
@@ -176,8 +177,6 @@ namespace SundayWorship.DirectX
         /// </summary>
         private void SetUpInterfaces()
         {
-            int hr = 0;
-
             // The control, event and window interfaces below are the same COM object as the graph,
             // reached through casts. Only the capture graph builder is a separate object.
             m_graphBuilder = (IGraphBuilder) new FilterGraph();
@@ -185,8 +184,6 @@ namespace SundayWorship.DirectX
             m_mediaControl = (IMediaControl) m_graphBuilder;
             m_videoWindow = (IVideoWindow) m_graphBuilder;
             m_mediaEventEx = (IMediaEventEx) m_graphBuilder;
-
-            DsError.ThrowExceptionForHR(hr);
         }
 
         /// <summary>
@@ -200,10 +197,10 @@ namespace SundayWorship.DirectX
             }
 
             // The notification target is cleared before release, so the graph posts no message
-            // after teardown. The value matches VideoEventsControl.WMGraphNotify.
+            // after teardown.
             if (m_mediaEventEx != null)
             {
-                m_mediaEventEx.SetNotifyWindow(IntPtr.Zero, 0x0400 + 13, IntPtr.Zero);
+                m_mediaEventEx.SetNotifyWindow(IntPtr.Zero, VideoEventsControl.WMGraphNotify, IntPtr.Zero);
             }
 
             // The video window is hidden and detached from the control before the graph is

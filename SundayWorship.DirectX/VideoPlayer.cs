@@ -413,7 +413,6 @@ namespace SundayWorship.DirectX
             
             int hr = m_videoWindow.put_WindowStyle(lStyle);
             DsError.ThrowExceptionForHR(hr);
-            DsError.ThrowExceptionForHR(hr);
 
             SetControlBounds(control.ClientRectangle);
 
@@ -426,9 +425,7 @@ namespace SundayWorship.DirectX
         /// </summary>
         private bool GetFrameStepInterface()
         {
-            IVideoFrameStep frameStepTest = null;
-
-            frameStepTest = (IVideoFrameStep)m_graphBuilder;
+            IVideoFrameStep frameStepTest = (IVideoFrameStep)m_graphBuilder;
             if (frameStepTest.CanStep(0, null) == 0)
             {
                 m_frameStep = frameStepTest;

@@ -30,7 +30,7 @@ namespace SundayWorship.WindowsUI
                 // The current process appears in these lists under its own name, so a count above
                 // one means another copy is already running; both names are checked so a copy
                 // started under either executable name is found.
-                processes.AddRange(Process.GetProcessesByName($"{nameof(SundayWorship)}"));
+                processes.AddRange(Process.GetProcessesByName(nameof(SundayWorship)));
                 processes.AddRange(Process.GetProcessesByName("SundayWorshipUI"));
                 processes.ForEach(process => process.Dispose());
 
@@ -119,8 +119,6 @@ namespace SundayWorship.WindowsUI
                         exitApp = true;
                     }
                 }
-
-                string logMessage = string.Format(Resources.UnhandledExceptionText, exception);
 
                 bool logged = false;
                 // Logging failures are swallowed so that the user still sees the error dialog.

@@ -535,7 +535,7 @@ namespace SundayWorship.WindowsUI.Schedules
                 e.MarginBounds.Height * 0.9f);
 
             //Footer
-            var consecutivePageRect = new RectangleF(
+            var footerPageRect = new RectangleF(
                 e.MarginBounds.Left,
                 bodyPageRect.Bottom,
                 e.MarginBounds.Width,
@@ -569,7 +569,7 @@ namespace SundayWorship.WindowsUI.Schedules
             var ttbPageFooter = new TextToBitmap2(
                 e.Graphics, 
                 textOptions, 
-                consecutivePageRect,
+                footerPageRect,
                 printCopyrightNotice: false);
             // Stamped with the time this page is rendered.
             ttbPageFooter.RenderText(
